@@ -1,0 +1,68 @@
+using System;
+
+[Serializable]
+public class buyShotgun : UnityEngine.MonoBehaviour
+{
+    [NonSerialized]
+    public static bool busy;
+    [NonSerialized]
+    private static buyShotgun instance;
+
+    public virtual void Awake()
+    {
+        if (UnityEngine.PlayerPrefs.HasKey("buyshotgun"))
+        {
+            StoreControl.noads = true;
+            UnityEngine.Object.Destroy(gameObject);
+        }
+        else
+        {
+            if ((instance == null))
+            {
+                instance = this;
+                UnityEngine.Object.DontDestroyOnLoad(gameObject);
+            }
+            else
+            {
+                UnityEngine.Object.Destroy(gameObject);
+            }
+        }
+    }
+
+    public virtual void OnLevelWasLoaded(int lvl)
+    {
+        Awake();
+    }
+
+    public virtual void OnMouseDown()
+    {
+        if (!(StoreControl.noads))
+        {
+            StoreControl.Purchase("SHOTGUN", new System.Action<int>(purchaseSuccess));
+            busy = true;
+            UnityEngine.GameObject.Find("_Buttons").BroadcastMessage("DisableButtons", UnityEngine.SendMessageOptions.DontRequireReceiver);
+        }
+    }
+
+    public virtual void purchaseSuccess(int status)
+    {
+        if ((status == 1))
+        {
+            UnityEngine.PlayerPrefs.SetInt("buyshotgun", 1);
+            UnityEngine.PlayerPrefs.SetInt("arma", 3);
+            UnityEngine.PlayerPrefs.Save();
+            busy = false;
+            MoPubControl.Hide();
+            UnityEngine.GameObject.Find("_Buttons").BroadcastMessage("EnableButtons", UnityEngine.SendMessageOptions.DontRequireReceiver);
+            UnityEngine.Application.LoadLevel(0);
+        }
+        else
+        {
+            if ((status == 2))
+            {
+                busy = false;
+                UnityEngine.GameObject.Find("_Buttons").BroadcastMessage("EnableButtons", UnityEngine.SendMessageOptions.DontRequireReceiver);
+            }
+        }
+    }
+}
