@@ -42,7 +42,7 @@ public class RetryBuyMachinegun : UnityEngine.MonoBehaviour
         if (((status == 1)))
         {
             UnityEngine.PlayerPrefs.SetInt("buymachinegun", 1);
-            UnityEngine.PlayerPrefs.SetInt("arma", 3);
+            UnityEngine.PlayerPrefs.SetInt("ARMA", 2);
             UnityEngine.PlayerPrefs.Save();
             MoPubControl.Hide();
             UnityEngine.Application.LoadLevel(0);

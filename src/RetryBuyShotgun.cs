@@ -42,7 +42,7 @@ public class RetryBuyShotgun : UnityEngine.MonoBehaviour
         if (((status == 1)))
         {
             UnityEngine.PlayerPrefs.SetInt("buyshotgun", 1);
-            UnityEngine.PlayerPrefs.SetInt("arma", 3);
+            UnityEngine.PlayerPrefs.SetInt("ARMA", 3);
             UnityEngine.PlayerPrefs.Save();
             MoPubControl.Hide();
             UnityEngine.Application.LoadLevel(0);

@@ -17,7 +17,7 @@ public class buyMachinegun : UnityEngine.MonoBehaviour
         }
         else
         {
-            if ((instance == null))
+            if (((instance == null) || (instance == this)))
             {
                 instance = this;
                 UnityEngine.Object.DontDestroyOnLoad(gameObject);
@@ -49,7 +49,7 @@ public class buyMachinegun : UnityEngine.MonoBehaviour
         if ((status == 1))
         {
             UnityEngine.PlayerPrefs.SetInt("buymachinegun", 1);
-            UnityEngine.PlayerPrefs.SetInt("arma", 2);
+            UnityEngine.PlayerPrefs.SetInt("ARMA", 2);
             UnityEngine.PlayerPrefs.Save();
             busy = false;
             MoPubControl.Hide();

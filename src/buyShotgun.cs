@@ -17,7 +17,7 @@ public class buyShotgun : UnityEngine.MonoBehaviour
         }
         else
         {
-            if ((instance == null))
+            if (((instance == null) || (instance == this)))
             {
                 instance = this;
                 UnityEngine.Object.DontDestroyOnLoad(gameObject);
@@ -49,7 +49,7 @@ public class buyShotgun : UnityEngine.MonoBehaviour
         if ((status == 1))
         {
             UnityEngine.PlayerPrefs.SetInt("buyshotgun", 1);
-            UnityEngine.PlayerPrefs.SetInt("arma", 3);
+            UnityEngine.PlayerPrefs.SetInt("ARMA", 3);
             UnityEngine.PlayerPrefs.Save();
             busy = false;
             MoPubControl.Hide();
