@@ -34,15 +34,9 @@ public static class Example
         GameObject mechanics = Objeto("Mechanics");
         mechanics.AddComponent<AudioSource>();
         control = mechanics.AddComponent<BR_Control>();
-        control.muzzleFlashPistolLOW = Objeto("muzzleFlashPistolLOW");
-        control.muzzleFlashPistolMED = Objeto("muzzleFlashPistolMED");
-        control.muzzleFlashPistolHIGH = Objeto("muzzleFlashPistolHIGH");
-        control.muzzleFlashMetralletaLOW = Objeto("muzzleFlashMetralletaLOW");
-        control.muzzleFlashMetralletaMED = Objeto("muzzleFlashMetralletaMED");
-        control.muzzleFlashMetralletaHIGH = Objeto("muzzleFlashMetralletaHIGH");
-        control.muzzleFlashEscopetaLOW = Objeto("muzzleFlashEscopetaLOW");
-        control.muzzleFlashEscopetaMED = Objeto("muzzleFlashEscopetaMED");
-        control.muzzleFlashEscopetaHIGH = Objeto("muzzleFlashEscopetaHIGH");
+        foreach (string arma in new[] { "Pistol", "Metralleta", "Escopeta" })
+            foreach (string version in new[] { "LOW", "MED", "HIGH" })
+                typeof(BR_Control).GetField("muzzleFlash" + arma + version).SetValue(control, Objeto("muzzleFlash" + arma + version));
         control.soundPistol = Sonido("soundPistol", 0.3f);
         control.soundPistolReload = Sonido("soundPistolReload", 1);
         control.soundMetralleta = Sonido("soundMetralleta", 0.1f);

@@ -16,8 +16,6 @@ namespace UnityEngine
         // A destroyed object compares equal to null, as in Unity.
         public static bool operator ==(Object a, Object b) => Dead(a) ? Dead(b) : !Dead(b) && ReferenceEquals(a, b);
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public override bool Equals(object other) => base.Equals(other);
-        public override int GetHashCode() => base.GetHashCode();
         static bool Dead(Object o) => ReferenceEquals(o, null) || o.destroyed;
 
         public static void Destroy(Object obj, float t = 0) => Scene.Destroy((GameObject)obj, Time.time + t);
@@ -227,9 +225,9 @@ namespace UnityEngine
         public static int width = 800, height = 480;
     }
 
-    public enum KeyCode { None, Escape }
+    public enum KeyCode { Escape }
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+    public enum SendMessageOptions { DontRequireReceiver }
 
     public struct Touch
     {
