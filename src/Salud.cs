@@ -52,7 +52,7 @@ public class Salud : UnityEngine.MonoBehaviour
         {
             guiTexture.texture = ImagenSalud[(nSalud - 1)];
         }
-        else
+        else if (!animCamara.GetBool("muerte"))
         {
             StartCoroutine_Auto(Muerte());
         }

@@ -140,7 +140,7 @@ public class JobTests
         Assert.True(salud.animCamaraHIGH.GetBool("muerte"));
         Assert.False(salud.animCamaraLOW.GetBool("muerte"));
         Assert.False(control.gameObject.activeSelf);
-        Assert.Same(salud.sonidoMuerte, Played("Salud").Last());
+        Assert.Single(Played("Salud"), salud.sonidoMuerte);
         Assert.EndsWith("level 1", Example.Play("wait 2.8"));
         Assert.EndsWith("level menu", Example.Play("wait 0.2"));
     }
