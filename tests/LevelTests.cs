@@ -3,13 +3,13 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// One test a job of shared/JOBS.md, through the example's level; the engine's state is static, so they run one
-// at a time (one class), each from a cleared scene and PlayerPrefs.
-public class JobTests
+// Played through the example's level. The engine's state is static, so the tests run one at a time (one class),
+// each from a cleared scene and PlayerPrefs.
+public class LevelTests
 {
     private static BR_Control control => Example.control;
 
-    public JobTests()
+    public LevelTests()
     {
         Scene.Clear();
         StoreControl.noads = false;
@@ -19,7 +19,7 @@ public class JobTests
     private static List<AudioClip> Played(string name) => GameObject.Find(name).transform.audio.played;
 
     [Fact]
-    public void Job1_QualityAndWeaponAtStart()
+    public void QualityAndWeaponAtStart()
     {
         Scene.Clear();
         Example.Build(1);
@@ -29,7 +29,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job2_ReadyGrowsAndGoesAfterThreeAndAHalfSeconds()
+    public void ReadyGrowsAndGoesAfterThreeAndAHalfSeconds()
     {
         Example.Play("wait 3.4");
         Assert.True(control.ReadyGO.transform.localScale.x > 3);
@@ -38,7 +38,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job3_PistolFiresTowardTheTouch()
+    public void PistolFiresTowardTheTouch()
     {
         Example.Play("wait 3.6");
         Assert.StartsWith("bullets 5 ", Example.Play("touch 250 240 Began"));
@@ -50,7 +50,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job3And5_ShotgunFiresAndReloadsItself()
+    public void ShotgunFiresAndReloadsItself()
     {
         GameObject.Find("buyShotgun").GetComponent<buyShotgun>().purchaseSuccess(1);
         Example.Build(3);
@@ -63,7 +63,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job4_MachineGunFiresWhileHeldAndReloadsOnANewTouch()
+    public void MachineGunFiresWhileHeldAndReloadsOnANewTouch()
     {
         GameObject.Find("buyMachinegun").GetComponent<buyMachinegun>().purchaseSuccess(1);
         Example.Build(3);
@@ -88,10 +88,10 @@ public class JobTests
     }
 
     [Fact]
-    public void Job5_PistolReloadsAtNoBulletsAndDoesNotFireMeanwhile()
+    public void PistolReloadsAtNoBulletsAndDoesNotFireMeanwhile()
     {
         Example.Play("wait 3.6");
-        for (int n = 0; n < 6; n++)
+        for (int n = 0; n < control.numPistolBullets; n++)
             Example.Play("touch 700 300 Began");
         Assert.Same(control.soundPistolReload, Played("Mechanics").Last());
         Assert.StartsWith("bullets 0 ", Example.Play("touch 700 300 Began"));
@@ -99,7 +99,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job6_HitsOnTombs()
+    public void HitsOnTombs()
     {
         Example.Play("wait 3.6");
         for (int n = 0; n < 5; n++)
@@ -116,7 +116,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job7_ZombiesDieAndTheAttackerTakesHealthWhileItLives()
+    public void ZombiesDieAndTheAttackerTakesHealthWhileItLives()
     {
         Assert.Contains("health 21 ", Example.Play("wait 5.1"));
         for (int n = 0; n < 3; n++)
@@ -130,7 +130,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job8_HealthImageAndDeath()
+    public void HealthImageAndDeath()
     {
         Salud salud = GameObject.Find("Salud").GetComponent<Salud>();
         Example.Play("wait 0.02");
@@ -146,7 +146,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job9_PauseStopsTimeAndFire()
+    public void PauseStopsTimeAndFire()
     {
         Example.Play("wait 3.6");
         Assert.Contains("shows: pistol unpause paused ", Example.Play("touch 770 450 Began"));
@@ -157,13 +157,13 @@ public class JobTests
     }
 
     [Fact]
-    public void Job10_EscapeLoadsTheMenu()
+    public void EscapeLoadsTheMenu()
     {
         Assert.EndsWith("level menu", Example.Play("key Escape"));
     }
 
     [Fact]
-    public void Job11_VictoryAfterTheWaveThenTheNextLevel()
+    public void VictoryAfterTheWaveThenTheNextLevel()
     {
         Assert.Contains("pause victory | level 1", Example.Play("wait 60.1"));
         Assert.EndsWith("level 1", Example.Play("wait 14.8"));
@@ -171,13 +171,13 @@ public class JobTests
     }
 
     [Fact]
-    public void Job12_ManagerSavesTheLevelNumber()
+    public void ManagerSavesTheLevelNumber()
     {
         Assert.Equal(1, PlayerPrefs.GetInt("NIVEL"));
     }
 
     [Fact]
-    public void Job13_SpinnerTurns()
+    public void SpinnerTurns()
     {
         Example.Play("wait 0.1");
         Assert.Equal(100, GameObject.Find("Spinner").transform.localRotation.eulerAngles.z, 0.01f);
@@ -191,7 +191,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job14_BuyButtons()
+    public void BuyButtons()
     {
         Buttons buttons = GameObject.Find("_Buttons").AddComponent<Buttons>();
         Example.Play("click buyMachinegun");
@@ -213,7 +213,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job15_RestorePurchases()
+    public void RestorePurchases()
     {
         Example.Play("wait 0.1");
         Assert.Equal(1, PlayerPrefs.GetInt("ARMA"));
