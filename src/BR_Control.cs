@@ -54,7 +54,7 @@ public class BR_Control : MonoBehaviour
 
 	public AudioClip tumbaAudio2;
 
-	private int x;
+	private int nTumbaAudio;
 
 	//Cambiar de arma
 	public GUITexture GUIPistol;
@@ -83,7 +83,7 @@ public class BR_Control : MonoBehaviour
 
 	private bool recargando;
 
-	private bool flag;
+	private bool sonandoSinBalas;
 	//Pausa
 	public GUITexture GUIButtonPause;
 
@@ -178,8 +178,7 @@ public class BR_Control : MonoBehaviour
 		}
 		GUIKilled.guiText.text = killed.ToString();
 		if (!recargando && !pause && ReadyGO == null) {
-			int armaActual = arma;
-			if (armaActual == 1) {
+			if (arma == 1) {
 				if (Input.touchCount > 0) {
 					touch = Input.GetTouch(0);
 					if (touch.phase==TouchPhase.Began && balas > 0)
@@ -188,7 +187,7 @@ public class BR_Control : MonoBehaviour
 				if (balas < 1)
 					StartCoroutine(Reload(arma));
 			}
-			else if (armaActual == 2) {
+			else if (arma == 2) {
 				if (Input.touchCount > 0) {
 					touch = Input.GetTouch(0);
 					if (touch.phase==TouchPhase.Began && balas > 0)
@@ -209,13 +208,13 @@ public class BR_Control : MonoBehaviour
 							if (balas > 0)
 								StartCoroutine(FireMachineGun(ray)); else {
 									muzzleFlashMetralleta.SetActive(false);
-									if (!flag)
+									if (!sonandoSinBalas)
 										StartCoroutine(SonidoSinBalas());
 								}
 						}
 				}
 			}
-			else if (armaActual == 3) {
+			else if (arma == 3) {
 				if (Input.touchCount > 0) {
 					touch = Input.GetTouch(0);
 					if (touch.phase==TouchPhase.Began && balas > 0)
@@ -277,23 +276,23 @@ public class BR_Control : MonoBehaviour
 	public virtual void Hit(RaycastHit hit)
 	{
 		if (hit.collider.tag=="Enemy") {
-			BR_Bot bot1 = (BR_Bot)hit.collider.GetComponent(typeof(BR_Bot));
-			bot1.Hit();
+			BR_Bot bot = (BR_Bot)hit.collider.GetComponent(typeof(BR_Bot));
+			bot.Hit();
 		}
 		if (hit.collider.tag=="EnemyAttack") {
-			BR_BotAttack bot2 = (BR_BotAttack)hit.collider.GetComponent(typeof(BR_BotAttack));
-			bot2.Hit();
+			BR_BotAttack botAttack = (BR_BotAttack)hit.collider.GetComponent(typeof(BR_BotAttack));
+			botAttack.Hit();
 		}
 		if (hit.collider.tag=="Finish") {
-			x = Random.Range(0, 2);
-			if (x == 0)
+			nTumbaAudio = Random.Range(0, 2);
+			if (nTumbaAudio == 0)
 				hit.transform.audio.PlayOneShot(tumbaAudio1); else
 				hit.transform.audio.PlayOneShot(tumbaAudio2);
 			Object.Instantiate(explosion, hit.transform.position + new Vector3(0, 1, 0), Quaternion.identity);
 		}
 		if (hit.collider.tag=="TumbaCercana") {
-			x = Random.Range(0, 2);
-			if (x == 0)
+			nTumbaAudio = Random.Range(0, 2);
+			if (nTumbaAudio == 0)
 				hit.transform.audio.PlayOneShot(tumbaAudio1); else
 				hit.transform.audio.PlayOneShot(tumbaAudio2);
 			Object.Instantiate(explosion, hit.transform.position + new Vector3(0, 1, 0), Quaternion.identity);
@@ -329,10 +328,10 @@ public class BR_Control : MonoBehaviour
 
 	public virtual IEnumerator SonidoSinBalas()
 	{
-		flag = true;
+		sonandoSinBalas = true;
 		audio.PlayOneShot(soundMetralletaSinBalas);
 		yield return new WaitForSeconds(soundMetralletaSinBalas.length);
-		flag = false;
+		sonandoSinBalas = false;
 	}
 
 	public virtual void PauseGame()
