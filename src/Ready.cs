@@ -7,13 +7,11 @@ public class Ready : UnityEngine.MonoBehaviour
     {
         if (!((transform.localScale.x < 0.75f)))
         {
-            float newX = (transform.localScale.x + ((0.8f * UnityEngine.Time.deltaTime)));
             UnityEngine.Vector3 scaleX = transform.localScale;
-            scaleX.x = newX;
+            scaleX.x = (scaleX.x + ((0.8f * UnityEngine.Time.deltaTime)));
             transform.localScale = scaleX;
-            float newY = (transform.localScale.y + ((0.8f * UnityEngine.Time.deltaTime)));
             UnityEngine.Vector3 scaleY = transform.localScale;
-            scaleY.y = newY;
+            scaleY.y = (scaleY.y + ((0.8f * UnityEngine.Time.deltaTime)));
             transform.localScale = scaleY;
         }
 

@@ -18,12 +18,11 @@ public class Salud : UnityEngine.MonoBehaviour
     {
         nSalud = 22;
         transform.position = UnityEngine.Vector3.zero;
-        float insetX = (UnityEngine.Screen.width - guiTexture.pixelInset.width);
         UnityEngine.Rect inset = guiTexture.pixelInset;
-        inset.x = insetX;
+        inset.x = (UnityEngine.Screen.width - inset.width);
         guiTexture.pixelInset = inset;
         transform.localScale = UnityEngine.Vector3.zero;
-        guiTexture.pixelInset = new UnityEngine.Rect(0f, 0f, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height);
+        guiTexture.pixelInset = new UnityEngine.Rect(0f, 0f, UnityEngine.Screen.width, UnityEngine.Screen.height);
         if (((UnityEngine.PlayerPrefs.GetInt("CALIDAD") == 1)))
         {
             animCamara = animCamaraLOW;
